@@ -314,7 +314,7 @@ namespace DorriLix
                 }
             }
             this.stationsBindingSource.Insert(
-                dataGridView1.SelectedRows.Count == 0 ? dataGridView1.RowCount : dataGridView1.SelectedRows[0].Index, s);
+                dataGridView1.SelectedRows.Count == 0 ? this.stationsBindingSource.Count : dataGridView1.SelectedRows[0].Index, s);
         }
 
         private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
@@ -398,12 +398,12 @@ namespace DorriLix
 
         private void stationsBindingSource_AddingNew(object sender, AddingNewEventArgs e)
         {
+            Station station1 = new Station(this.Project);
             if (this.stationsBindingSource.Count == 0)
             {
-                Station station1 = new Station(this.Project);
                 station1.Settings.Add(new Station.MaximumNegativePressureProperty(4));
-                e.NewObject = station1;
             }
+            e.NewObject = station1;
         }
 
         private void dataGridView1_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
@@ -449,7 +449,7 @@ namespace DorriLix
             s.Elevation = double.Parse(values[2]);
             s.Description = values[4];
             this.stationsBindingSource.Insert(
-                dataGridView1.SelectedRows.Count == 0 ? dataGridView1.RowCount : dataGridView1.SelectedRows[0].Index, s);
+                dataGridView1.SelectedRows.Count == 0 ? this.stationsBindingSource.Count : dataGridView1.SelectedRows[0].Index, s);
         }
 
         #endregion OpperationsInController

@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DorriLix;
+using FenneRex;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>Drives the program's main window, created directly as a try behind the licence.</summary>
+    public class ProgramTests : IDisposable
+    {
+        protected readonly MainForm form;
+
+        public ProgramTests() : this(new MainForm()) { }
+
+        protected ProgramTests(MainForm form)
+        {
+            this.form = form;
+            form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            form.Project.IsDirty = false;
+            form.Close();
+            form.Dispose();
+        }
+
+        protected DataGridView Grid { get { return form.ProjectTableForm.Controls.OfType<DataGridView>().Single(); } }
+
+        protected string Report { get { return form.ProjectReportForm.Controls.OfType<TextBox>().Single().Text; } }
+
+        protected ZedGraph.GraphPane Graph { get { return form.ProjectGraphForm.Controls.OfType<ZedGraph.ZedGraphControl>().Single().GraphPane; } }
+
+        protected ToolStripMenuItem Menu(string top, string item)
+        {
+            var t = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == top);
+            return t.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == item);
+        }
+
+        protected void Type(int row, int column, string text)
+        {
+            Grid.CurrentCell = Grid.Rows[row].Cells[column];
+            Grid.BeginEdit(true);
+            Grid.EditingControl.Text = text;
+            Grid.EndEdit();
+            Grid.CurrentCell = Grid.Rows[row].Cells[0];
+            Application.DoEvents();
+        }
+
+        protected void AddStation(string id, double distance, double elevation)
+        {
+            int row = Grid.NewRowIndex;
+            Type(row, 0, id);
+            Type(row, 1, distance.ToString());
+            Type(row, 2, elevation.ToString());
+        }
+
+        [Fact]
+        public void LicenceRefusesAMissingOrWrongKey()
+        {
+            License.SetKey("");
+            Assert.False(License.IsRegistered);
+            License.SetKey(Convert.ToBase64String(new byte[16]));
+            Assert.False(License.IsRegistered);
+            License.SetKey("");
+        }
+
+        [Fact]
+        public void StationsTypedInTheTableShowInGraphReportAndProperties()
+        {
+            AddStation("S1", 0, 10);
+            AddStation("S2", 250, 30);
+            Application.DoEvents();
+
+            Assert.Equal(new[] { "S1", "S2" }, form.Project.Stations.Select(s => s.StationID));
+            Assert.Equal(250, form.Project.Stations[1].Distance);
+            Assert.True(form.Project.IsDirty);
+            Assert.Contains("Station: S2", Report);
+            var profile = Graph.CurveList["Profile"];
+            Assert.Equal(2, profile.Points.Count);
+            Assert.Equal(30, profile.Points[1].Y);
+
+            Grid.CurrentCell = Grid.Rows[1].Cells[0];
+            Application.DoEvents();
+            Assert.Same(form.Project.Stations[1], form.PropertiesForm.SelectedObject);
+            Assert.Contains("FenneRexCAD - Untitled *", form.Text);
+        }
+
+        [Fact]
+        public void InsertInterpolatesAndCopyCutPasteMoveStations()
+        {
+            AddStation("A", 0, 10);
+            AddStation("B", 100, 30);
+            Grid.ClearSelection();
+            Grid.Rows[1].Selected = true;
+            Grid.RowTemplate.ContextMenuStrip.Items[0].PerformClick();
+            Assert.Equal(new[] { "A", "A.1", "B" }, form.Project.Stations.Select(s => s.StationID));
+            Assert.Equal(50, form.Project.Stations[1].Distance);
+            Assert.Equal(20, form.Project.Stations[1].Elevation);
+
+            Grid.ClearSelection();
+            Grid.Rows[1].Selected = true;
+            Menu("Edit", "Cut").PerformClick();
+            Assert.Equal(new[] { "A", "B" }, form.Project.Stations.Select(s => s.StationID));
+
+            Grid.ClearSelection();
+            Menu("Edit", "Paste").PerformClick();
+            Assert.Equal(new[] { "A", "B", "A.1 copy" }, form.Project.Stations.Select(s => s.StationID));
+            Assert.Equal(50, form.Project.Stations[2].Distance);
+
+            Grid.ClearSelection();
+            Grid.Rows[0].Selected = true;
+            Menu("Edit", "Copy").PerformClick();
+            Assert.StartsWith("A\t0.00\t10.00", Clipboard.GetText());
+        }
+
+        [Fact]
+        public void ASavedProjectOpensWithItsStations()
+        {
+            form.Project.Title = "Saved";
+            AddStation("A", 0, 10);
+            form.Project.Stations[0].Accessories.Add(new Pump { Name = "P" });
+            string path = Path.GetTempFileName();
+            try
+            {
+                form.SaveProject(path);
+                Assert.False(form.Project.IsDirty);
+                Menu("File", "New").PerformClick();
+                Assert.Empty(form.Project.Stations);
+                Assert.Equal(1, Grid.RowCount);
+
+                form.OpenProject(path);
+                Assert.Equal("Saved", form.Project.Title);
+                Assert.Equal("P", form.Project.Stations.Single().Accessories.Single().Name);
+                Assert.Equal(2, Grid.RowCount);
+                Assert.Same(form.Project, form.PropertiesForm.SelectedObject);
+                Assert.Contains("Project: Saved", Report);
+
+                form.Project.Author = "Me";
+                Assert.True(form.Project.IsDirty);
+            }
+            finally { File.Delete(path); }
+        }
+    }
+}
