@@ -11,13 +11,13 @@ using Xunit;
 namespace Tests
 {
     /// <summary>Drives the program's main window, created directly as a try behind the licence.</summary>
-    public class ProgramTests : IDisposable
+    public abstract class WindowTests : IDisposable
     {
         protected readonly MainForm form;
 
-        public ProgramTests() : this(new MainForm()) { }
+        protected WindowTests() : this(new MainForm()) { }
 
-        protected ProgramTests(MainForm form)
+        protected WindowTests(MainForm form)
         {
             this.form = form;
             form.Show();
@@ -61,6 +61,28 @@ namespace Tests
             Type(row, 2, elevation.ToString());
         }
 
+        /// <summary>Closes the next modal dialog that opens, keeping its text.</summary>
+        protected Func<string> DismissNextDialog()
+        {
+            string text = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    if (f.Modal)
+                    {
+                        timer.Stop();
+                        text = string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)) + f.Text;
+                        f.Close();
+                    }
+            };
+            timer.Start();
+            return () => { timer.Stop(); return text; };
+        }
+    }
+
+    public class ProgramTests : WindowTests
+    {
         [Fact]
         public void LicenceRefusesAMissingOrWrongKey()
         {

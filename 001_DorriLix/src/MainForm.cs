@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -13,12 +14,16 @@ namespace DorriLix
     /// </summary>
     public class MainForm : Form
     {
+        const string CatalogFile = "Catalog.cat";
         const string FileFilter = "FenneRexCAD project (*.frx)|*.frx|All files (*.*)|*.*";
 
         protected ToolStripMenuItem importToolStripMenuItem;
         protected ToolStripMenuItem exportToolStripMenuItem;
         readonly MenuStrip menuStrip = new MenuStrip();
         readonly DockPanel dockPanel = new DockPanel();
+        readonly StatusStrip statusStrip = new StatusStrip();
+        readonly ToolStripStatusLabel statusLabel = new ToolStripStatusLabel();
+        readonly ToolStripProgressBar progressBar = new ToolStripProgressBar();
         string fileName;
         bool refreshPending;
 
@@ -35,6 +40,7 @@ namespace DorriLix
             LogForm = new LogForm(this);
             ProjectGraphForm = new ProjectGraphForm(this);
             ProjectReportForm = new ProjectReportForm(this);
+            CatalogForm = new CatalogForm(this);
 
             importToolStripMenuItem = new ToolStripMenuItem("Import");
             exportToolStripMenuItem = new ToolStripMenuItem("Export");
@@ -62,10 +68,16 @@ namespace DorriLix
                 new ToolStripMenuItem("&Properties", null, (s, e) => PropertiesForm.Show(dockPanel)),
                 new ToolStripMenuItem("Analysis &log", null, (s, e) => LogForm.Show(dockPanel)),
                 new ToolStripMenuItem("&Graph", null, (s, e) => ProjectGraphForm.Show(dockPanel)),
-                new ToolStripMenuItem("&Report", null, (s, e) => ProjectReportForm.Show(dockPanel)));
-            menuStrip.Items.AddRange(new ToolStripItem[] { file, edit, view });
+                new ToolStripMenuItem("&Report", null, (s, e) => ProjectReportForm.Show(dockPanel)),
+                new ToolStripMenuItem("&Catalog", null, (s, e) => CatalogForm.Show(dockPanel)));
+            var analysis = new ToolStripMenuItem("&Analysis", null,
+                new ToolStripMenuItem("&Run", null, (s, e) => RunAnalysis(), Keys.F5));
+            menuStrip.Items.AddRange(new ToolStripItem[] { file, edit, view, analysis });
+            statusStrip.Items.AddRange(new ToolStripItem[] { statusLabel, progressBar });
+            progressBar.Visible = false;
 
             Controls.Add(dockPanel);
+            Controls.Add(statusStrip);
             Controls.Add(menuStrip);
             MainMenuStrip = menuStrip;
 
@@ -75,6 +87,7 @@ namespace DorriLix
             ProjectGraphForm.Show(dockPanel, DockState.Document);
             ProjectReportForm.Show(dockPanel, DockState.Document);
             PropertiesForm.Show(dockPanel);
+            CatalogForm.Show(dockPanel);
             LogForm.Show(dockPanel);
             ProjectTableForm.Activate();
         }
@@ -85,6 +98,8 @@ namespace DorriLix
         public ProjectReportForm ProjectReportForm { get; private set; }
         public PropertiesForm PropertiesForm { get; private set; }
         public LogForm LogForm { get; private set; }
+        public CatalogForm CatalogForm { get; private set; }
+        public Category Catalog { get; private set; }
 
         /// <summary>
         /// Shows the project in every view.
@@ -99,7 +114,7 @@ namespace DorriLix
             ProjectTableForm.Project = project;
             grid.AllowUserToAddRows = true;
             PropertiesForm.SelectedObject = project;
-            LogForm.SetData(null);
+            LogForm.SetData(new List<Section>());
             ProjectGraphForm.RefreshMarkers();
             ProjectGraphForm.FitToView();
             ProjectReportForm.RefreshReport();
@@ -136,6 +151,128 @@ namespace DorriLix
             RefreshViews();
             ProjectGraphForm.FitToView();
             base.OnLoad(e);
+        }
+
+        /// <summary>
+        /// The catalog beside the program is loaded once the window shows, its progress in the
+        /// status bar; without it the program goes on with no catalog.
+        /// </summary>
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            progressBar.Visible = true;
+            string path = Path.Combine(Path.GetDirectoryName(new Uri(typeof(MainForm).Assembly.CodeBase).LocalPath), CatalogFile);
+            Catalog = Category.FromFile(path, (s, args) =>
+            {
+                progressBar.Value = args.ProgressPercentage;
+                statusLabel.Text = args.UserState as string;
+                statusStrip.Refresh();
+            });
+            progressBar.Visible = false;
+            CatalogForm.SetCatalog(Catalog);
+            statusLabel.Text = Catalog == null ? "No catalog" : "Catalog: " + Catalog.Name;
+            if (Catalog == null)
+                MessageBox.Show(this, "The catalog " + path + " could not be loaded; the analysis has no valves to choose from.", "FenneRexCAD", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        /// <summary>
+        /// Analyses the sections of the project, puts the chosen valves on the stations and shows
+        /// the results in the log, table, graph and report.
+        /// </summary>
+        void RunAnalysis()
+        {
+            if (Project.Stations.Count < 2)
+            {
+                MessageBox.Show(this, "The analysis needs at least two stations.", "FenneRexCAD", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            var preferences = Project.Preferences;
+            List<Section.ValveElement> candidates = Catalog == null ? new List<Section.ValveElement>()
+                : Catalog.Where(v => true).AsValveElements(d => Accepts(preferences, d)).ToList();
+
+            double running = 0;
+            Station previous = null;
+            foreach (Station station in Project.Stations)
+            {
+                if (previous != null)
+                {
+                    double dx = (station.Distance - previous.Distance).FromMeasureUnit(Project.DistanceUnits);
+                    double dy = (station.Elevation - previous.Elevation).FromMeasureUnit(Project.ElevationUnits);
+                    running += Math.Sqrt(dx * dx + dy * dy);
+                }
+                station.RunningDistance = running.ToMeasureUnit(Project.DistanceUnits);
+                previous = station;
+            }
+
+            List<Section> sections = Project.Stations.Sections(Project).ToList();
+            foreach (Section section in sections)
+                section.Analize(Project, true);
+            foreach (Section section in sections)
+                section.Process(Project, candidates, true);
+            AddSpacingValves(candidates);
+
+            Project.AnalisysDate = DateTime.Now;
+            LogForm.SetData(sections);
+            ProjectTableForm.UpdateView();
+            ProjectGraphForm.RefreshMarkers();
+            ProjectGraphForm.FitToView();
+            ProjectReportForm.RefreshReport();
+        }
+
+        /// <summary>
+        /// Where a station lies further along the pipe than the maximum spacing from the last
+        /// station with a valve (the first station counts), the cheapest valve of the spacing type
+        /// is put on it.
+        /// </summary>
+        void AddSpacingValves(List<Section.ValveElement> candidates)
+        {
+            var type = Project.Preferences.SpacingValveType;
+            if (type == Project.ProjectPreferences.SpacingValve.None)
+                return;
+            Section.ValveElement cheapest = candidates.Where(c => c.diameter.HasOption(type.ToString())).OrderBy(c => c.diameter.Cost).FirstOrDefault();
+            if (cheapest == null)
+                return;
+            double last = Project.Stations[0].RunningDistance;
+            foreach (Station station in Project.Stations)
+            {
+                if (station.Accessories.Has<Valve>())
+                {
+                    last = station.RunningDistance;
+                }
+                else if (station.RunningDistance - last > Project.MaxSpacing)
+                {
+                    var valve = (Valve)cheapest.valve.Clone();
+                    valve.SelectedDiameter = cheapest.diameter;
+                    valve.IsFromAnalysis = true;
+                    valve.AddDebug("Added for the maximum air valve spacing");
+                    station.Accessories.Add(valve);
+                    last = station.RunningDistance;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether a valve diameter meets the project's preferences.
+        /// </summary>
+        static bool Accepts(Project.ProjectPreferences preferences, ValveDiameter d)
+        {
+            if (preferences.PressureClass != Project.ProjectPreferences.PressureClasses.Automatic && d.PressureRating < (int)preferences.PressureClass)
+                return false;
+            if (preferences.ConnectionSize != Project.ProjectPreferences.ConnectionSizes.Any && !d.HasOption(preferences.ConnectionSize.ToString()))
+                return false;
+            var m = preferences.Material;
+            var materials = new[] { "Composite", "Cast_Covered_Composite", "Iron", "Stainless_Steel_and_Composite", "Stainless_Steel" };
+            var chosen = materials.Where((name, i) => new[] { m.Composite, m.Cast_Covered_Composite, m.Iron, m.Stainless_Steel_and_Composite, m.Stainless_Steel }[i]).ToList();
+            if (chosen.Count > 0 && chosen.Count < materials.Length && !chosen.Any(d.HasOption))
+                return false;
+            var g = preferences.Group;
+            if (g.Nominal != Project.ProjectPreferences.ValveGroup.Nominals.Any && !d.HasOption(g.Nominal.ToString()))
+                return false;
+            if (g.Version != Project.ProjectPreferences.ValveGroup.Versions.Any && !d.HasOption(g.Version.ToString()))
+                return false;
+            if ((g.D040 && !d.HasOption("D040")) || (g.Underground && !d.HasOption("Underground")) || (g.Non_slam && !d.HasOption("NS")))
+                return false;
+            return (g.UseDynamic || !d.HasOption("Dynamic")) && (g.UseVB || !d.HasOption("VB"));
         }
 
         void NewProject()
