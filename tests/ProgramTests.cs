@@ -24,7 +24,7 @@ namespace Tests
             Application.DoEvents();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             form.Project.IsDirty = false;
             form.Close();
