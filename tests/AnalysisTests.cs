@@ -28,13 +28,7 @@ namespace Tests
 
         void PeakProfile()
         {
-            var p = form.Project;
-            var a = new Station(p) { StationID = "A", Distance = 0, Elevation = 100 };
-            a.Settings.Add(new Station.DiameterProperty(500));
-            a.Settings.Add(new Station.MaximumNegativePressureProperty(4));
-            p.Stations.Add(a);
-            p.Stations.Add(new Station(p) { StationID = "B", Distance = 500, Elevation = 120 });
-            p.Stations.Add(new Station(p) { StationID = "C", Distance = 1000, Elevation = 90 });
+            LibraryTests.PeakProject(form.Project);
             form.ProjectTableForm.UpdateView();
             Application.DoEvents();
         }

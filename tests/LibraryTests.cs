@@ -30,9 +30,9 @@ namespace Tests
         }
 
         /// <summary>A 500 mm pipe over a peak: 100 m up 20 m, then 500 m down 30 m.</summary>
-        public static Project PeakProject()
+        public static Project PeakProject(Project p = null)
         {
-            var p = new Project(null);
+            p = p ?? new Project(null);
             var a = new Station(p) { StationID = "A", Distance = 0, Elevation = 100 };
             a.Settings.Add(new Station.DiameterProperty(500));
             a.Settings.Add(new Station.MaximumNegativePressureProperty(4));
