@@ -21,11 +21,6 @@ namespace DorriLix
 
     public class DataGridViewAccessoriesCell : DataGridViewTextBoxCell
     {
-        public override Type FormattedValueType
-        {
-            get { return typeof(string); }
-        }
-
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
             var accessories = value as IEnumerable<Accessory>;

@@ -51,7 +51,7 @@ namespace DorriLix
                     sb.AppendLine("Accessories: " + String.Join(", ", s.Accessories.Select(a => a.Name).ToArray()));
                 sb.AppendLine();
             }
-            report.Text = sb.ToString().Replace("\n", Environment.NewLine).Replace("\r\r", "\r");
+            report.Lines = sb.ToString().Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
         }
     }
 }

@@ -19,19 +19,15 @@ namespace Autodesk.AutoCAD.ApplicationServices
         AutoWrite = 16,
     }
 
+    /// <summary>Nothing else writes to the stand-in's drawings, so a lock holds nothing.</summary>
     public class DocumentLock : IDisposable
     {
-        readonly Document document;
-
-        internal DocumentLock(Document document, DocumentLockMode mode)
+        internal DocumentLock()
         {
-            this.document = document;
-            document.LockMode = mode;
         }
 
         public void Dispose()
         {
-            document.LockMode = DocumentLockMode.NotLocked;
         }
     }
 
@@ -46,11 +42,9 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Database Database { get; }
         public Editor Editor { get; }
-        public DocumentLockMode LockMode { get; internal set; }
-
         public DocumentLock LockDocument(DocumentLockMode lockMode, string globalCommandName, string localCommandName, bool promptIfFails)
         {
-            return new DocumentLock(this, lockMode);
+            return new DocumentLock();
         }
     }
 
@@ -63,8 +57,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
         /// <summary>The partial menus loaded, by name.</summary>
         public static readonly List<string> PartialMenus = new List<string>();
-
-        public static DocumentCollection DocumentManager { get { return Core.Application.DocumentManager; } }
 
         public static void LoadPartialMenu(string fileName)
         {

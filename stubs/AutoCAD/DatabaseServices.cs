@@ -226,11 +226,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             get { return Records[name].ObjectId; }
         }
-
-        public bool Has(string name) { return Records.ContainsKey(name); }
     }
 
-    public class Database : IDisposable
+    public class Database
     {
         readonly Dictionary<ObjectId, DBObject> objects = new Dictionary<ObjectId, DBObject>();
         long nextHandle = 1;
@@ -343,10 +341,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public IEnumerable<string> List()
         {
             return ModelSpaceRecord.Entities.Select(e => e.ObjectId + " " + e);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

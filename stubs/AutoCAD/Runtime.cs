@@ -22,11 +22,6 @@ namespace Autodesk.AutoCAD.Runtime
     [AttributeUsage(AttributeTargets.Method)]
     public class CommandMethodAttribute : Attribute
     {
-        public CommandMethodAttribute(string globalName)
-            : this(globalName, CommandFlags.Modal)
-        {
-        }
-
         public CommandMethodAttribute(string globalName, CommandFlags flags)
         {
             GlobalName = globalName;
