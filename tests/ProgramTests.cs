@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DorriLix;
 using FenneRex;
@@ -41,6 +42,17 @@ namespace Tests
         {
             var t = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == top);
             return t.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == item);
+        }
+
+        /// <summary>Right-clicks a row's header as the mouse does; returns the menu that shows.</summary>
+        protected ContextMenuStrip RowMenu(int row)
+        {
+            var header = Grid.GetCellDisplayRectangle(-1, row, false);
+            var args = new MouseEventArgs(MouseButtons.Right, 1, header.X + 5, header.Y + 5, 0);
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Grid, new object[] { args });
+            Application.DoEvents();
+            var menu = Grid.RowTemplate.ContextMenuStrip;
+            return menu.Visible ? menu : null;
         }
 
         protected void Type(int row, int column, string text)
@@ -117,11 +129,12 @@ namespace Tests
         [Fact]
         public void InsertInterpolatesAndCopyCutPasteMoveStations()
         {
+            Assert.Null(RowMenu(0));
             AddStation("A", 0, 10);
             AddStation("B", 100, 30);
             Grid.ClearSelection();
             Grid.Rows[1].Selected = true;
-            Grid.RowTemplate.ContextMenuStrip.Items[0].PerformClick();
+            RowMenu(1).Items.OfType<ToolStripItem>().Single(i => i.Text == "Insert station").PerformClick();
             Assert.Equal(new[] { "A", "A.1", "B" }, form.Project.Stations.Select(s => s.StationID));
             Assert.Equal(50, form.Project.Stations[1].Distance);
             Assert.Equal(20, form.Project.Stations[1].Elevation);
