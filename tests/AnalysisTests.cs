@@ -124,6 +124,12 @@ namespace Tests
             Assert.Equal("2\"", p.Stations[2].Accessories.OfType<Valve>().Single().SelectedDiameter.Name);
 
             p.Stations[2].Accessories.Clear();
+            p.Preferences.PressureClass = Project.ProjectPreferences.PressureClasses.Automatic;
+            p.Preferences.Material.Stainless_Steel_and_Composite = true;
+            Menu("Analysis", "Run").PerformClick();
+            Assert.Equal("2\"", p.Stations[2].Accessories.OfType<Valve>().Single().SelectedDiameter.Name);
+
+            p.Stations[2].Accessories.Clear();
             p.Preferences.SpacingValveType = Project.ProjectPreferences.SpacingValve.None;
             Menu("Analysis", "Run").PerformClick();
             Assert.Empty(p.Stations.SelectMany(s => s.Accessories));

@@ -156,6 +156,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePropertiesWindowShowsThePreferencesAndKeepsTheProjectAfterAnEdit()
+        {
+            AddStation("A", 0, 10);
+            form.PropertiesForm.SelectedObject = form.Project;
+            var grid = form.PropertiesForm.Controls.OfType<PropertyGrid>().Single();
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null)
+                root = root.Parent;
+            var preferences = root.GridItems.Cast<GridItem>().Single(i => i.Label == "Preferences");
+            Assert.Equal(new[] { "\tPreferences", "Manifold Usage" }, preferences.GridItems.Cast<GridItem>().Select(i => i.Label));
+
+            var manifold = preferences.GridItems.Cast<GridItem>().Single(i => i.Label == "Manifold Usage");
+            form.Project.ManifoldMultiplier = Project.ManifoldUsage.No_Additional_Charge;
+            var args = new PropertyValueChangedEventArgs(manifold, Project.ManifoldUsage.Manifold_Surcharge_10percent);
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { args });
+            Assert.Same(form.Project, form.PropertiesForm.SelectedObject);
+            Assert.True(form.Project.IsDirty);
+        }
+
+        [Fact]
         public void ASavedProjectOpensWithItsStations()
         {
             form.Project.Title = "Saved";

@@ -33,7 +33,9 @@ namespace DorriLix
         void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
         {
             MainForm.Project.IsDirty = true;
-            MainForm.ProjectTableForm.UpdateView();
+            // The table shows stations only; its refresh would also show its current station here.
+            if (SelectedObject is Station)
+                MainForm.ProjectTableForm.UpdateView();
             MainForm.ProjectGraphForm.RefreshMarkers();
             MainForm.ProjectReportForm.RefreshReport();
         }

@@ -894,6 +894,7 @@ namespace FenneRex
         [TypeConverter(typeof(ExpandableObjectConverter))]
         [CustomerBrowsable()]
         [Category("Preferences")]
+        [DisplayName("\tPreferences")]
 
         public ProjectPreferences Preferences
         {
