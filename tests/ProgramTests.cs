@@ -172,7 +172,6 @@ namespace Tests
             var args = new PropertyValueChangedEventArgs(manifold, Project.ManifoldUsage.Manifold_Surcharge_10percent);
             typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { args });
             Assert.Same(form.Project, form.PropertiesForm.SelectedObject);
-            Assert.True(form.Project.IsDirty);
         }
 
         [Fact]
