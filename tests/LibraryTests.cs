@@ -46,6 +46,7 @@ namespace Tests
         public void PeakGetsValvesCoveringItsRuptureFlow()
         {
             var p = PeakProject();
+            Assert.Empty(new Project(null).Stations.Sections(p));
             var elements = TestCatalog().Where(v => true).AsValveElements(d => true).ToList();
             var sections = p.Stations.Sections(p).ToList();
             foreach (var s in sections) s.Analize(p, true);
@@ -105,6 +106,31 @@ namespace Tests
         }
 
         [Fact]
+        public void DrainageAndRuptureFlowsAreTheSameWithElevationsInFeet()
+        {
+            var metric = PeakProject();
+            var feet = PeakProject(new Project(null) { ElevationUnits = Measurement.DistanceUnits.Feet });
+            foreach (var p in new[] { metric, feet })
+            {
+                p.Stations[0].Accessories.Add(new DrainageValve { Name = "Upstream drain", Diameter = 100 });
+                p.Stations[2].Accessories.Add(new DrainageValve { Name = "Downstream drain", Diameter = 100 });
+            }
+            foreach (var s in feet.Stations)
+                s.Elevation *= 3.280839895;
+            var inMeters = metric.Stations.Sections(metric).ToList();
+            var inFeet = feet.Stations.Sections(feet).ToList();
+            foreach (var s in inMeters) s.Analize(metric, false);
+            foreach (var s in inFeet) s.Analize(feet, false);
+
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(inMeters[i].QAnalysis.Drainage > 0);
+                Assert.Equal(inMeters[i].QAnalysis.Drainage, inFeet[i].QAnalysis.Drainage, 6);
+                Assert.Equal(inMeters[i].QAnalysis.Rupture, inFeet[i].QAnalysis.Rupture, 6);
+            }
+        }
+
+        [Fact]
         public void NoCandidateLeavesAPlaceholderWithItsIcon()
         {
             var p = PeakProject();
@@ -157,6 +183,12 @@ namespace Tests
                 Assert.Null(cat.FindByName("None"));
                 Assert.Equal(2000, cat.Where(v => v.Name == "Large").AsValveElements(d => d.HasOption("NS")).Single().diameter.FKDF.Evaluate(1));
 
+                var foreign = TestCatalog();
+                foreign.Accessories.Add(new ForeignAccessory());
+                using (var gz = new GZipStream(File.Create(path), CompressionMode.Compress))
+                    new BinaryFormatter().Serialize(gz, foreign);
+                Assert.Null(Category.FromFile(path, null));
+
                 File.WriteAllText(path, "not a catalog");
                 Assert.Null(Category.FromFile(path, null));
                 Assert.Null(Category.FromFile(path + ".missing", null));
@@ -184,6 +216,9 @@ namespace Tests
             Assert.Equal("500.00 Meter", spacing.Converter.ConvertTo(new Context(p, spacing), null, 500.0, typeof(string)));
             Assert.Equal(12.5, spacing.Converter.ConvertFrom(null, System.Globalization.CultureInfo.InvariantCulture, "12.5 m"));
         }
+
+        [Serializable]
+        class ForeignAccessory : Accessory { }
 
         class Context : ITypeDescriptorContext
         {
@@ -219,6 +254,11 @@ namespace Tests
             Assert.Equal(Measurement.MeasureConvert.Units[Measurement.DistanceUnits.Feet], Measurement.Measure.Distance["Feet"].Multiplier);
             Assert.Equal(Measurement.MeasureConvert.Units[Measurement.FlowUnits.Meters3_hour] / 1000, Measurement.Measure.Flow["Meters3/hour"].Multiplier, 6);
             Assert.Equal(2.5, 2.5.ToMeasureUnit(Measurement.DiameterUnits.Inch).FromMeasureUnit(Measurement.DiameterUnits.Inch), 9);
+            Assert.Equal(Measurement.MeasureConvert.Units[Measurement.PressureUnits.Pascal] * Measurement.Measure.Pressure["Kilograms/Meter2"].Multiplier, Measurement.MeasureConvert.Units[Measurement.PressureUnits.Kilograms_Meter2], 3);
+            Assert.Equal(Measurement.Measure.Force["Joules/Meter"].Multiplier / 100, Measurement.Measure.Force["Joules/Centimeter"].Multiplier, 9);
+            var flow = Measurement.Measure.Flow.Values;
+            Assert.Equal(flow.Count, flow.Select(u => u.Code).Distinct().Count());
+            Assert.Equal(flow.Count, flow.Select(u => u.Abbreviation).Distinct().Count());
         }
     }
 }

@@ -198,6 +198,10 @@ namespace Tests
 
                 form.Project.Author = "Me";
                 Assert.True(form.Project.IsDirty);
+
+                form.OpenProject(path);
+                form.Project.Stations.RemoveAt(0);
+                Assert.True(form.Project.IsDirty);
             }
             finally { File.Delete(path); }
         }

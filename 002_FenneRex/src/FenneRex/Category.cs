@@ -31,8 +31,8 @@ namespace FenneRex
         {
             try
             {
-            	Stream fileStream = File.OpenRead(path);
-				GZipStream decompressionStream = new GZipStream(fileStream, CompressionMode.Decompress);
+            	using Stream fileStream = File.OpenRead(path);
+				using GZipStream decompressionStream = new GZipStream(fileStream, CompressionMode.Decompress);
 
                 // the gzip stream cannot seek, so we copy it into memory first.
                 int byteCounter = 0;

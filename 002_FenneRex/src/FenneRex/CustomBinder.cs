@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Reflection;
 
@@ -22,7 +25,24 @@ namespace FenneRex
                     typeToDeserialize = Type.GetType(temp);
                 }
 
+            if (!IsAllowed(typeToDeserialize))
+                throw new SerializationException("The file holds a type that a project or catalog does not: " + typeName);
             return typeToDeserialize;
+        }
+
+        /// <summary>
+        /// The types from outside this assembly that project and catalog files hold.
+        /// </summary>
+        static readonly Type[] allowed = { typeof(string), typeof(List<>), typeof(ObservableCollection<>), typeof(System.Drawing.Icon), typeof(System.Drawing.Size) };
+
+        static bool IsAllowed(Type type)
+        {
+            if (type == null)
+                return false;
+            Type definition = type.IsGenericType ? type.GetGenericTypeDefinition() : type;
+            if (definition.Assembly != typeof(CustomBinder).Assembly && !allowed.Contains(definition) && !allowed.Contains(definition.DeclaringType))
+                return false;
+            return type.GetGenericArguments().All(IsAllowed);
         }
     }
 }

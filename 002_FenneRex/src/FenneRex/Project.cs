@@ -129,8 +129,8 @@ namespace FenneRex
         ObservableCollection<Station> stations;
         public ObservableCollection<Station> Stations
         {
-            // The collection is created on first access and subscribed only then, so the
-            // CollectionChanged handler is attached once per collection.
+            // The collection is created on first access and subscribed then, or when it is loaded
+            // from a file, so the CollectionChanged handler is attached once per collection.
             get { if (stations == null) { stations = new ObservableCollection<Station>(); stations.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(stations_CollectionChanged); } return stations; }
         }
 
@@ -142,6 +142,16 @@ namespace FenneRex
         {
             OnBeforeChanged();
             OnChanged();
+        }
+
+        /// <summary>
+        /// The collection's handlers are not saved with the file, so the loaded one is subscribed again.
+        /// </summary>
+        [OnDeserialized]
+        void OnDeserialized(StreamingContext context)
+        {
+            if (stations != null)
+                stations.CollectionChanged += stations_CollectionChanged;
         }
 
         private bool isdirty;

@@ -10,6 +10,8 @@ namespace FenneRex
         AnalysisResult q_analysis = new AnalysisResult();
         List<String> log = new List<String>();
         private const double skipval = 0.005;
+        // Made once: an icon from FromHandle does not own its handle, so one made per placeholder leaks.
+        private static readonly System.Drawing.Icon placeholderIcon = System.Drawing.Icon.FromHandle(Properties.Resources.exclamation.GetHicon());
         private double bestCost = Double.MaxValue;
         private List<ValveElement> solution = new List<ValveElement>();
 
@@ -408,7 +410,7 @@ namespace FenneRex
                         if (drainVal != null)
                         {
                             DrainageValve dval = drainVal as DrainageValve;
-                            dElevation = right.Elevation - cur.left.Elevation;
+                            dElevation = (right.Elevation - cur.left.Elevation).FromMeasureUnit(project.ElevationUnits);
                             valveDiameter = dval.Diameter.FromMeasureUnit(project.DiameterUnits);
                             // Valves wider than 30 % of the pipe get a velocity-of-approach
                             // factor: at a ratio of 0.5, sqrt(1/(1-0.0625)) ≈ 1.033.
@@ -467,7 +469,7 @@ namespace FenneRex
                         if (drainVal != null)
                         {
                             DrainageValve dval = drainVal as DrainageValve;
-                            dElevation =  left.Elevation - cur.right.Elevation;
+                            dElevation = (left.Elevation - cur.right.Elevation).FromMeasureUnit(project.ElevationUnits);
                             valveDiameter = dval.Diameter.FromMeasureUnit(project.DiameterUnits);
                             efficiency = valveDiameter > diameter * 0.3 ? Math.Sqrt(1 / (1 - Math.Pow((valveDiameter / diameter), 4))) : 1;
 
@@ -529,7 +531,7 @@ namespace FenneRex
                             break;
                         }
 
-                        dElevation = right.Elevation - cur.left.Elevation;
+                        dElevation = (right.Elevation - cur.left.Elevation).FromMeasureUnit(project.ElevationUnits);
                         new_drainageQ = 2.086971255 * efficiency * (rupture_diamater * rupture_diamater) * Math.Sqrt(dElevation);
 
                         if (new_drainageQ > q_analysis.Rupture)
@@ -586,7 +588,7 @@ namespace FenneRex
                             break;
                         }
 
-                        dElevation = left.Elevation - cur.right.Elevation;
+                        dElevation = (left.Elevation - cur.right.Elevation).FromMeasureUnit(project.ElevationUnits);
                         new_drainageQ = 2.086971255 * efficiency * (rupture_diamater * rupture_diamater) * Math.Sqrt(dElevation);
 
                         if (new_drainageQ > q_analysis.Rupture)
@@ -837,7 +839,7 @@ namespace FenneRex
                 else
                 {
                     // Placeholder entry shows the user that no combination met the demand.
-                    var valve = new Valve() { Name = "No sutable valve was found", Icon = System.Drawing.Icon.FromHandle(Properties.Resources.exclamation.GetHicon()) };
+                    var valve = new Valve() { Name = "No sutable valve was found", Icon = placeholderIcon };
                     valve.IsFromAnalysis = true;
 
                     if (index < 0)

@@ -183,12 +183,21 @@ namespace FenneRex
             set
             {
                 accessories = value;
+                accessories.CollectionChanged -= accessories_CollectionChanged;
+                accessories.CollectionChanged += accessories_CollectionChanged;
             }
         }
 
         void accessories_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             project.OnChanged();
+        }
+
+        [System.Runtime.Serialization.OnDeserialized]
+        void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            if (accessories != null)
+                accessories.CollectionChanged += accessories_CollectionChanged;
         }
 
         /// <summary>
@@ -536,7 +545,7 @@ namespace FenneRex
         public static IEnumerable<Section> Sections(this IEnumerable<Station> source, Project project)
         {
             var current = source.FirstOrDefault();
-            current.ClearAnalysis();
+            current?.ClearAnalysis();
             Section previous = null;
             foreach (Station next in source.Skip(1))
             {

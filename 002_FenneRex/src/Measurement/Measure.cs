@@ -111,9 +111,7 @@ public class Measure
     /// meter holds 1000 litres, and Meters3/day is 0.001 * 86400 = 86.4. The same pattern holds for
     /// gallons and ounces. Gallons/minute 15.85032314 is Gallons/second 0.264172052 * 60. The US
     /// gallon and ounce per-second entries match Gallons (US) and Ounces (US) in Volume, so the two
-    /// tables agree for a one-second interval. The three Ounces (UK) entries share one Abbreviation
-    /// string, and two of them share one Code. Anything keyed by Code or Abbreviation cannot tell
-    /// those entries apart, so lookups here should go by dictionary key or Name.
+    /// tables agree for a one-second interval.
     /// </summary>
     public static Dictionary<string, MeasureUnit> Flow = new Dictionary<string, MeasureUnit>()
     {
@@ -322,7 +320,7 @@ public class Measure
             new MeasureUnit()
             {
                 Name = "Ounces (UK)/minute",
-                Abbreviation = "oz/hr (UK)",
+                Abbreviation = "oz/min (UK)",
                 Code = "unit_oz_min_uk",
                 Multiplier = 2111.703855,
             }
@@ -332,8 +330,8 @@ public class Measure
             new MeasureUnit()
             {
                 Name = "Ounces (UK)/second",
-                Abbreviation = "oz/hr (UK)",
-                Code = "unit_oz_hr_uk",
+                Abbreviation = "oz/sec (UK)",
+                Code = "unit_oz_sec_uk",
                 Multiplier = 35.19506424,
             }
         },
@@ -1209,7 +1207,7 @@ public class Measure
 
     /// <summary>
     /// Force units per newton, the base unit. Joules/Meter also has Multiplier 1, because a joule
-    /// per meter is a newton. Joules/Centimeter is 100 under this table's convention. Gram Force
+    /// per meter is a newton. Joules/Centimeter is 0.01, because a newton is 0.01 J/cm. Gram Force
     /// 101.9716213 is 1000 times Free fall (g) in Acceleration, because both divide by standard
     /// gravity.
     /// </summary>
@@ -1242,7 +1240,7 @@ public class Measure
                 Name = "Joules/Centimeter",
                 Abbreviation = "J/cm",
                 Code = "unit_J_cm",
-                Multiplier = 100,
+                Multiplier = 0.01,
             }
         },
         {

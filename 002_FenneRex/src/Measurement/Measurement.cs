@@ -36,7 +36,7 @@ namespace Measurement
             {PressureUnits.PSI, 1.422334331},
             {PressureUnits.Pascal, 9806.65},
             {PressureUnits.KPascal, 9.80665},
-            {PressureUnits.Kilograms_Meter2, 9.80665},
+            {PressureUnits.Kilograms_Meter2, 1000.0},
             {PressureUnits.Atmospheres, 0.09678411054},
             {PressureUnits.FeetWater, 3.284121658},
             {VelocityUnits.Meters_second, 1.0},
