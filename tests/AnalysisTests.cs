@@ -26,6 +26,15 @@ namespace Tests
             typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Grid, new object[] { args });
         }
 
+        /// <summary>Double-clicks a cell of the Accessories column; returns the text of the dialog it opens.</summary>
+        string DoubleClickAccessories(int row)
+        {
+            var dialog = DismissNextDialog();
+            var args = new DataGridViewCellEventArgs(Grid.Columns["Accessories"].Index, row);
+            typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Grid, new object[] { args });
+            return dialog();
+        }
+
         void PeakProfile()
         {
             LibraryTests.PeakProject(form.Project);
@@ -52,6 +61,10 @@ namespace Tests
         {
             PeakProfile();
             Drop(Node("Pump"), 1);
+            Drop(Node("Pump"), Grid.NewRowIndex);
+            Assert.Equal(3, form.Project.Stations.Count);
+            Grid.CurrentCell = Grid.Rows[0].Cells[0];
+            Assert.StartsWith("Pump", DoubleClickAccessories(1));
             var pump = Assert.IsType<Pump>(form.Project.Stations[1].Accessories.Single());
             Assert.NotSame(Node("Pump").Tag, pump);
             Assert.Equal("Pump", Grid.Rows[1].Cells["Accessories"].FormattedValue);

@@ -140,6 +140,12 @@ namespace Tests
             Assert.Equal(20, form.Project.Stations[1].Elevation);
 
             Grid.ClearSelection();
+            Grid.Rows[0].Cells[1].Selected = true;
+            RowMenu(0).Items.OfType<ToolStripItem>().Single(i => i.Text == "Insert station").PerformClick();
+            Assert.Equal(new[] { "A", "A.1", "B", "" }, form.Project.Stations.Select(s => s.StationID));
+            form.Project.Stations.RemoveAt(3);
+
+            Grid.ClearSelection();
             Grid.Rows[1].Selected = true;
             Menu("Edit", "Cut").PerformClick();
             Assert.Equal(new[] { "A", "B" }, form.Project.Stations.Select(s => s.StationID));

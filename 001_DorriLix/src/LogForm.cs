@@ -277,7 +277,7 @@ namespace DorriLix {
                 FenneRex.Section section = (FenneRex.Section)dataGridView1.Rows[e.RowIndex].DataBoundItem;
 
                 //instantiate and customize form
-                Form frm = new Form();
+                using Form frm = new Form();
                 frm.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
                 frm.ShowInTaskbar = false;
                 frm.SizeGripStyle = SizeGripStyle.Hide;

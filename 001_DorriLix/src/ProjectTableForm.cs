@@ -25,6 +25,7 @@ namespace DorriLix
         private DataGridViewTextBoxColumn elevationDataGridViewTextBoxColumn;
         DataGridViewAccessoriesColumn Accessories;
         private DataGridViewTextBoxColumn descriptionDataGridViewTextBoxColumn;
+        private Font boldFont;
      
         #endregion Members
 
@@ -247,7 +248,7 @@ namespace DorriLix
             Point p = dataGridView1.PointToClient(new Point(e.X, e.Y));
             DataGridView.HitTestInfo hit = dataGridView1.HitTest(p.X, p.Y);
 
-            if (hit.Type == DataGridViewHitTestType.Cell && hit.ColumnIndex == dataGridView1.Columns["Accessories"].Index)
+            if (hit.Type == DataGridViewHitTestType.Cell && hit.ColumnIndex == dataGridView1.Columns["Accessories"].Index && hit.RowIndex < this.Project.Stations.Count)
             {
                 TreeNode node = (TreeNode)e.Data.GetData(typeof(TreeNode));
                 if (node != null)
@@ -348,11 +349,11 @@ namespace DorriLix
 
         private void dataGridView1_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == dataGridView1.Columns["Accessories"].Index)
+            if (e.ColumnIndex == dataGridView1.Columns["Accessories"].Index && e.RowIndex >= 0 && e.RowIndex < this.stationsBindingSource.Count)
             {
-                Station s = (Station)this.stationsBindingSource.Current;
+                Station s = (Station)this.stationsBindingSource[e.RowIndex];
 
-                AccessoriesEditForm form = new AccessoriesEditForm();
+                using AccessoriesEditForm form = new AccessoriesEditForm();
                 form.Accessories = s.Accessories;
                 form.ShowDialog();
 
@@ -372,7 +373,7 @@ namespace DorriLix
 
             if (s.Settings.Count > 0)
             {
-                e.CellStyle.Font = new System.Drawing.Font(e.CellStyle.Font, System.Drawing.FontStyle.Bold);
+                e.CellStyle.Font = boldFont ?? (boldFont = new System.Drawing.Font(e.CellStyle.Font, System.Drawing.FontStyle.Bold));
                 e.CellStyle.ForeColor = System.Drawing.Color.Tomato;
                 e.CellStyle.SelectionForeColor = System.Drawing.Color.Tomato;
             }
@@ -416,7 +417,10 @@ namespace DorriLix
 
         #region OpperationsInController
 
-        public void CopyData()
+        /// <summary>
+        /// Copies the selected cells; false when the clipboard could not be accessed.
+        /// </summary>
+        public bool CopyData()
         {
             if (this.dataGridView1.GetCellCount(DataGridViewElementStates.Selected) > 0)
             {
@@ -427,14 +431,16 @@ namespace DorriLix
                 }
                 catch (System.Runtime.InteropServices.ExternalException)
                 {
-                    return; //The Clipboard could not be accessed.
+                    return false; //The Clipboard could not be accessed.
                 }
             }
+            return true;
         }
 
         public void CutData()
         {
-            CopyData();
+            if (!CopyData())
+                return;
             foreach (DataGridViewRow r in dataGridView1.SelectedRows)
             {
                 dataGridView1.Rows.Remove(r);
