@@ -91,6 +91,7 @@ namespace BravaVan
                     {
                         ed.WriteMessage (
                             "Illegal polyline picked for profile (less then 2 vertices)");
+                        WindowState = FormWindowState.Normal;
                         return;
                     }
                     PromptPointOptions ptsopt =
@@ -383,7 +384,7 @@ namespace BravaVan
                                                 );
                                             fs.Close ();
                                         }
-                                        Database adb =
+                                        using Database adb =
                                             new Database (false, true);
                                         adb.ReadDwgFile (
                                             path,
@@ -449,11 +450,12 @@ namespace BravaVan
                             t.AddNewlyCreatedDBObject(pl, true);
                             t.Commit();
                         }
-                        catch (System.Exception)
+                        catch (System.Exception ex)
                         {
                             // Any failure aborts the whole transaction, discarding the polyline
-                            // and every block added so far.
+                            // and every block added so far, and is reported on the command line.
                             t.Abort();
+                            ed.WriteMessage("\nExport failed: " + ex.Message);
                         }
                     }
                 }

@@ -228,7 +228,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class Database
+    public class Database : IDisposable
     {
         readonly Dictionary<ObjectId, DBObject> objects = new Dictionary<ObjectId, DBObject>();
         long nextHandle = 1;
@@ -335,6 +335,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (var e in dataBase.ModelSpaceRecord.Entities)
                 record.AppendEntity(e.Copy());
             return record.ObjectId;
+        }
+
+        /// <summary>Releases the drawing's objects.</summary>
+        public void Dispose()
+        {
+            objects.Clear();
         }
 
         /// <summary>The model space's entities, one a line with its handle.</summary>
