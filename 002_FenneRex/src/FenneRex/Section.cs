@@ -418,7 +418,7 @@ namespace FenneRex
 
                             // The orifice flow grows with d² and √Δh; for d 0.1 and Δh 4,
                             // 2.087·0.01·2 ≈ 0.0417. The maximum over all valves is kept.
-                            q_analysis.Drainage = Math.Max(q_analysis.Drainage, 2.086971255 * efficiency * (valveDiameter * valveDiameter) * Math.Sqrt(dElevation));
+                            q_analysis.Drainage = Math.Max(q_analysis.Drainage, AnalysisConstants.CQD * efficiency * (valveDiameter * valveDiameter) * Math.Sqrt(dElevation));
                             if (logging)
                             {
                                 log.Add(String.Format("{0}: Adjusted intake to {1:N5} due to drainage valve of diameter {2:N5} at station: {3}", "Drainage", q_analysis.Drainage * 3600, valveDiameter, cur.left.StationID));
@@ -473,7 +473,7 @@ namespace FenneRex
                             valveDiameter = dval.Diameter.FromMeasureUnit(project.DiameterUnits);
                             efficiency = valveDiameter > diameter * 0.3 ? Math.Sqrt(1 / (1 - Math.Pow((valveDiameter / diameter), 4))) : 1;
 
-                            q_analysis.Drainage = Math.Max(q_analysis.Drainage, 2.086971255 * efficiency * (valveDiameter * valveDiameter) * Math.Sqrt(dElevation));
+                            q_analysis.Drainage = Math.Max(q_analysis.Drainage, AnalysisConstants.CQD * efficiency * (valveDiameter * valveDiameter) * Math.Sqrt(dElevation));
                             if (logging)
                             {
                                 log.Add(String.Format("{0}: Adjusted intake to {1:N5} due to drainage valve of diameter {2:N5} at station: {3}", "Drainage", q_analysis.Drainage * 3600, valveDiameter, cur.right.StationID));
@@ -532,7 +532,7 @@ namespace FenneRex
                         }
 
                         dElevation = (right.Elevation - cur.left.Elevation).FromMeasureUnit(project.ElevationUnits);
-                        new_drainageQ = 2.086971255 * efficiency * (rupture_diamater * rupture_diamater) * Math.Sqrt(dElevation);
+                        new_drainageQ = AnalysisConstants.CQD * efficiency * (rupture_diamater * rupture_diamater) * Math.Sqrt(dElevation);
 
                         if (new_drainageQ > q_analysis.Rupture)
                         {
@@ -589,7 +589,7 @@ namespace FenneRex
                         }
 
                         dElevation = (left.Elevation - cur.right.Elevation).FromMeasureUnit(project.ElevationUnits);
-                        new_drainageQ = 2.086971255 * efficiency * (rupture_diamater * rupture_diamater) * Math.Sqrt(dElevation);
+                        new_drainageQ = AnalysisConstants.CQD * efficiency * (rupture_diamater * rupture_diamater) * Math.Sqrt(dElevation);
 
                         if (new_drainageQ > q_analysis.Rupture)
                         {
