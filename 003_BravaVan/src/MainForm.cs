@@ -118,65 +118,60 @@ namespace BravaVan
                     // Each prompt below keeps its default when cancelled or answered with Enter. A
                     // filter of 0 turns filtering off.
                     double distance = 0.0;
-                    Editor ed2 = ed;
                     {
                         PromptDoubleOptions db_opt =
                             new PromptDoubleOptions("\nPlease specify starting distance: ");
                         db_opt.DefaultValue = 0.0;
                         db_opt.UseDefaultValue = true;
-                        PromptDoubleResult db_res = ed2.GetDouble(db_opt);
+                        PromptDoubleResult db_res = ed.GetDouble(db_opt);
                         if (db_res.Status == PromptStatus.OK)
                         {
                             distance = db_res.Value;
                         }
                     }
                     double elevation = 0.0;
-                    Editor ed3 = ed;
                     {
                         PromptDoubleOptions db_opt =
                             new PromptDoubleOptions("\nPlease specify starting elevation: ");
                         db_opt.DefaultValue = 0.0;
                         db_opt.UseDefaultValue = true;
-                        PromptDoubleResult db_res = ed3.GetDouble(db_opt);
+                        PromptDoubleResult db_res = ed.GetDouble(db_opt);
                         if (db_res.Status == PromptStatus.OK)
                         {
                             elevation = db_res.Value;
                         }
                     }
                     double filter = 0.0;
-                    Editor ed4 = ed;
                     {
                         PromptDoubleOptions db_opt =
                             new PromptDoubleOptions("\nPlease specify filtering slope percentage: ");
                         db_opt.DefaultValue = 0.0;
                         db_opt.UseDefaultValue = true;
-                        PromptDoubleResult db_res = ed4.GetDouble(db_opt);
+                        PromptDoubleResult db_res = ed.GetDouble(db_opt);
                         if (db_res.Status == PromptStatus.OK)
                         {
                             filter = db_res.Value;
                         }
                     }
                     double scaleX = 1.0;
-                    Editor ed5 = ed;
                     {
                         PromptDoubleOptions db_opt =
                             new PromptDoubleOptions("\nPlease specify X axis scale factor: ");
                         db_opt.DefaultValue = 1.0;
                         db_opt.UseDefaultValue = true;
-                        PromptDoubleResult db_res = ed5.GetDouble(db_opt);
+                        PromptDoubleResult db_res = ed.GetDouble(db_opt);
                         if (db_res.Status == PromptStatus.OK)
                         {
                             scaleX = db_res.Value;
                         }
                     }
                     double scaleY = 1.0;
-                    Editor ed6 = ed;
                     {
                         PromptDoubleOptions db_opt =
                             new PromptDoubleOptions("\nPlease specify Y axis scale factor: ");
                         db_opt.DefaultValue = 1.0;
                         db_opt.UseDefaultValue = true;
-                        PromptDoubleResult db_res = ed6.GetDouble(db_opt);
+                        PromptDoubleResult db_res = ed.GetDouble(db_opt);
                         if (db_res.Status == PromptStatus.OK)
                         {
                             scaleY = db_res.Value;
@@ -264,39 +259,36 @@ namespace BravaVan
             if (p.Status == PromptStatus.OK)
             {
                 double scaleX = 1.0;
-                Editor ed2 = ed;
                 {
                     PromptDoubleOptions db_opt =
                         new PromptDoubleOptions("\nPlease specify X axis scale factor: ");
                     db_opt.DefaultValue = 1.0;
                     db_opt.UseDefaultValue = true;
-                    PromptDoubleResult db_res = ed2.GetDouble(db_opt);
+                    PromptDoubleResult db_res = ed.GetDouble(db_opt);
                     if (db_res.Status == PromptStatus.OK)
                     {
                         scaleX = db_res.Value;
                     }
                 }
                 double scaleY = 1.0;
-                Editor ed3 = ed;
                 {
                     PromptDoubleOptions db_opt =
                         new PromptDoubleOptions("\nPlease specify Y axis scale factor: ");
                     db_opt.DefaultValue = 1.0;
                     db_opt.UseDefaultValue = true;
-                    PromptDoubleResult db_res = ed3.GetDouble(db_opt);
+                    PromptDoubleResult db_res = ed.GetDouble(db_opt);
                     if (db_res.Status == PromptStatus.OK)
                     {
                         scaleY = db_res.Value;
                     }
                 }
                 double scaleAcc = 0.1;
-                Editor ed4 = ed;
                 {
                     PromptDoubleOptions db_opt =
                         new PromptDoubleOptions("\nPlease specify accessories scale factor: ");
                     db_opt.DefaultValue = 0.1;
                     db_opt.UseDefaultValue = true;
-                    PromptDoubleResult db_res = ed4.GetDouble(db_opt);
+                    PromptDoubleResult db_res = ed.GetDouble(db_opt);
                     if (db_res.Status == PromptStatus.OK)
                     {
                         scaleAcc = db_res.Value;
@@ -394,7 +386,7 @@ namespace BravaVan
                                             );
                                         // Copies the accessory drawing into this database as a
                                         // block definition named after the accessory.
-                                        ObjectId bref = db.Insert (
+                                        ObjectId blockId = db.Insert (
                                             acc.Name,
                                             adb,
                                             false
@@ -406,7 +398,7 @@ namespace BravaVan
                                                     aY,
                                                     0.0
                                                     ),
-                                                bref
+                                                blockId
                                                 );
                                         br.ScaleFactors =
                                             new Scale3d(
@@ -503,26 +495,24 @@ namespace BravaVan
                         }
                         
                         double distance = 0.0;
-                        Editor ed2 = ed;
                         {
                             PromptDoubleOptions db_opt =
                                 new PromptDoubleOptions("\nPlease specify starting distance: ");
                             db_opt.DefaultValue = 0.0;
                             db_opt.UseDefaultValue = true;
-                            PromptDoubleResult db_res = ed2.GetDouble(db_opt);
+                            PromptDoubleResult db_res = ed.GetDouble(db_opt);
                             if (db_res.Status == PromptStatus.OK)
                             {
                                 distance = db_res.Value;
                             }
                         }
                         double elevation = 0.0;
-                        Editor ed3 = ed;
                         {
                             PromptDoubleOptions db_opt =
                                 new PromptDoubleOptions("\nPlease specify starting elevation: ");
                             db_opt.DefaultValue = 0.0;
                             db_opt.UseDefaultValue = true;
-                            PromptDoubleResult db_res = ed3.GetDouble(db_opt);
+                            PromptDoubleResult db_res = ed.GetDouble(db_opt);
                             if (db_res.Status == PromptStatus.OK)
                             {
                                 elevation = db_res.Value;
