@@ -56,8 +56,7 @@ namespace FenneRex
                 BinaryFormatter formatter = new BinaryFormatter();
                 formatter.Binder = new CustomBinder();
 
-				Category cat = (Category)formatter.Deserialize(decompressedStream);
-                return cat;
+				return (Category)formatter.Deserialize(decompressedStream);
             }
             catch (Exception)
             {

@@ -16,7 +16,7 @@ namespace FenneRex
 			{
                 string s=(string)value;
                 string[] strs=s.Split(' ');
-                value=(string)strs[0];
+                value=strs[0];
 			}
 			return base.ConvertFrom(context, culture, value);
 		}
@@ -33,12 +33,10 @@ namespace FenneRex
                 case "Elevation":
                     break;
                 case "MaxSpacing":
-                    Project p1 = (Project)(context.Instance);
-                    converted += " " + p1.DistanceUnits.UnitToString() + "";
+                    converted += " " + ((Project)context.Instance).DistanceUnits.UnitToString();
                     break;
                 case "FillRate":
-                    Project p2 = (Project)(context.Instance);
-                    converted += " " + p2.VelocityUnits.UnitToString();
+                    converted += " " + ((Project)context.Instance).VelocityUnits.UnitToString();
                     break;
                 case "BurstRatio":
                 case "RuptureRatio":

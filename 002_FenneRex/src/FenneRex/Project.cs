@@ -37,11 +37,11 @@ namespace FenneRex
         private DateTime analisysdate;//the date of the analysis, remains the same if the project does not change
 
         //Create a new project with the following changed event handler
-        public Project(ChangedEventHandler ee)
+        public Project(ChangedEventHandler handler)
         {
             // Loading does not run this constructor, so a loaded project keeps the creation date
             // stored in the file.
-            changedHandler = ee;
+            changedHandler = handler;
             creationdate = DateTime.Now;
         }
 

@@ -287,7 +287,6 @@ namespace FenneRex
             {
                 if (m != null)
                 {
-                    Station current = (Station)Context.Instance;
                     m.Items[0].Enabled = lb.FindString("Section Diameter") == -1;
                     m.Items[1].Enabled = lb.FindString("Pipe Material") == -1;
                     m.Items[2].Enabled = lb.FindString("Maximum Negative Pressure") == -1;
@@ -606,7 +605,6 @@ namespace FenneRex
         /// <returns></returns>
         public static IEnumerable<System.Windows.Point> GradeLine (this IEnumerable<Station> source, Project project)
         {
-            var current = source.FirstOrDefault();
             foreach (Station next in source)
             {
                 if (next == source.First())
@@ -640,8 +638,6 @@ namespace FenneRex
         /// <returns></returns>
         public static IEnumerable<System.Windows.Point> StaticLine(this IEnumerable<Station> source, Project project)
         {
-            var current = source.FirstOrDefault();
-            var end = project.Stations.LastOrDefault();
             foreach (Station next in source)
             {
                 yield return new System.Windows.Point(next.Distance, next.Stat);
