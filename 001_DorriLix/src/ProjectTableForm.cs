@@ -399,12 +399,12 @@ namespace DorriLix
 
         private void stationsBindingSource_AddingNew(object sender, AddingNewEventArgs e)
         {
-            Station station1 = new Station(this.Project);
+            Station station = new Station(this.Project);
             if (this.stationsBindingSource.Count == 0)
             {
-                station1.Settings.Add(new Station.MaximumNegativePressureProperty(4));
+                station.Settings.Add(new Station.MaximumNegativePressureProperty(4));
             }
-            e.NewObject = station1;
+            e.NewObject = station;
         }
 
         private void dataGridView1_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
@@ -467,9 +467,7 @@ namespace DorriLix
             {
                 if (serviceType == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService))
                 {
-                    System.Windows.Forms.Design.IWindowsFormsEditorService ws = new EditorService();
-
-                    return ws;
+                    return new EditorService();
                 }
 
                 return null;
