@@ -151,7 +151,7 @@ namespace Tests
             c.IsFromAnalysis = true;
             Assert.Equal("", v.Debug);
             Assert.False(v.IsFromAnalysis);
-            Assert.Equal("V [L]", new Accessory { Name = "V", LIBID = "L" }.Name1);
+            Assert.Equal("V [L]", new Accessory { Name = "V", LIBID = "L" }.DisplayText);
         }
 
         [Fact]

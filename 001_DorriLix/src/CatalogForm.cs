@@ -47,7 +47,7 @@ namespace DorriLix
                 AddCategory(node.Nodes, child);
             foreach (Accessory accessory in category.Accessories)
             {
-                TreeNode leaf = node.Nodes.Add(accessory.Name1);
+                TreeNode leaf = node.Nodes.Add(accessory.DisplayText);
                 leaf.Tag = accessory;
                 if (accessory.Icon != null)
                 {

@@ -27,7 +27,7 @@ namespace FenneRex
         /// The text shown for the accessory in lists.
         /// </summary>
         [Browsable(false)]
-        public string Name1
+        public string DisplayText
         {
             get { return String.IsNullOrEmpty(libid) ? name : String.Format("{0} [{1}]", name, libid); }
         }

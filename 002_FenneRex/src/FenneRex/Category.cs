@@ -88,7 +88,7 @@ namespace FenneRex
             protected override string GetDisplayText(object value)
             {
                 Accessory a = (Accessory)value;
-                return a.Name1;
+                return a.DisplayText;
             }
 
             protected override Type[] CreateNewItemTypes()

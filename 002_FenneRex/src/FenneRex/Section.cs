@@ -968,7 +968,7 @@ namespace FenneRex
                 {
                     // For water column separation, NS-option elements are preferred when any
                     // exist, otherwise the full list is used.
-                    var ignore = valve_elements.Where(d => d.diameter.HasOption("NS"));
+                    var nsElements = valve_elements.Where(d => d.diameter.HasOption("NS"));
 
                     if (right.Accessories.OfType<IsolatingValve>().Count() > 0)
                     {
@@ -976,7 +976,7 @@ namespace FenneRex
                         {
                             log.Add(String.Format("Supplying valves due to WCS value of {0} and isolating valve on right", q_analysis.WaterColumnSeparation));
                         }
-                        SupplyValves(right, ignore.Count() > 0 ? ignore : valve_elements, q_analysis.WaterColumnSeparation, qfill_left, 0, true, logging);
+                        SupplyValves(right, nsElements.Count() > 0 ? nsElements : valve_elements, q_analysis.WaterColumnSeparation, qfill_left, 0, true, logging);
                         if (logging)
                         {
                             right.AddDebug(String.Format("Adding valves due to water column separation analysis - LS\nCalculated intake: {0:F2} {2}\nCalculated discharge: {1:F2} {2}\n", q_analysis.WaterColumnSeparation.ToMeasureUnit(project.FlowUnits), qfill_left.ToMeasureUnit(project.FlowUnits), project.FlowUnits.UnitToString()));
@@ -988,7 +988,7 @@ namespace FenneRex
                         {
                             log.Add(String.Format("Supplying valves due to WCS value of {0} and isolating or check valve on left", q_analysis.WaterColumnSeparation));
                         }
-                        SupplyValves(left, ignore.Count() > 0 ? ignore : valve_elements, q_analysis.WaterColumnSeparation, qfill_left, -1, true, logging);
+                        SupplyValves(left, nsElements.Count() > 0 ? nsElements : valve_elements, q_analysis.WaterColumnSeparation, qfill_left, -1, true, logging);
                         if (logging)
                         {
                             left.AddDebug(String.Format("Adding valves due to water column separation analysis - RS\nCalculated intake: {0:F2} {2}\nCalculated discharge: {1:F2} {2}\n", q_analysis.WaterColumnSeparation.ToMeasureUnit(project.FlowUnits), qfill_left.ToMeasureUnit(project.FlowUnits), project.FlowUnits.UnitToString()));

@@ -223,9 +223,9 @@ namespace FenneRex
 
         public class SectionPropertyCollectionEditor : CollectionEditor
         {
-            private ContextMenuStrip m = null;
+            private ContextMenuStrip addDownMenu = null;
             private CollectionForm form;
-            private ListBox lb;
+            private ListBox listBox;
 
             public SectionPropertyCollectionEditor(Type type)
                 : base(type)
@@ -245,39 +245,39 @@ namespace FenneRex
                 Type formType = form.GetType();
 
                 //This is ugly and not elegant, but we need to know add down menu!
-                FieldInfo downmenu = formType.GetField("addDownMenu", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (downmenu != null)
+                FieldInfo fi = formType.GetField("addDownMenu", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (fi != null)
                 {
-                    m = (ContextMenuStrip)downmenu.GetValue(form);
-                    m.Items[0].Text = "Section Diameter";
-                    m.Items[1].Text = "Hazen Williams Coefficient";
-                    m.Items[2].Text = "Maximum Negative Pressure";
+                    addDownMenu = (ContextMenuStrip)fi.GetValue(form);
+                    addDownMenu.Items[0].Text = "Section Diameter";
+                    addDownMenu.Items[1].Text = "Hazen Williams Coefficient";
+                    addDownMenu.Items[2].Text = "Maximum Negative Pressure";
                 }
 
                 //This is ugly and not elegant, but we need to access listbox!
-                downmenu = formType.GetField("listbox", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (downmenu != null)
+                fi = formType.GetField("listbox", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (fi != null)
                 {
-                    lb = (ListBox)downmenu.GetValue(form);
+                    listBox = (ListBox)fi.GetValue(form);
                 }
 
                 //now modify the ADD button so it becomes a split over two choices and can ONLY 
                 //ADD options that are not added before.
-                downmenu = formType.GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (downmenu != null)
+                fi = formType.GetField("addButton", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (fi != null)
                 {
-                    Button butt = (Button)downmenu.GetValue(form);
-                    butt.Visible = false;
+                    Button addButton = (Button)fi.GetValue(form);
+                    addButton.Visible = false;
 
                     SplitButton sb = new SplitButton();
-                    sb.Text = butt.Text;
-                    sb.Size = butt.Size;
-                    sb.Location = butt.Location;
+                    sb.Text = addButton.Text;
+                    sb.Size = addButton.Size;
+                    sb.Location = addButton.Location;
                     sb.AlwaysDropDown = true;
                     sb.ImageAlign = ContentAlignment.MiddleRight;
 
                     sb.Click += new EventHandler(sb_ButtonClick);
-                    butt.Parent.Controls.Add(sb);
+                    addButton.Parent.Controls.Add(sb);
                 }
 
                 return form;
@@ -285,12 +285,12 @@ namespace FenneRex
 
             void sb_ButtonClick(object sender, EventArgs e)
             {
-                if (m != null)
+                if (addDownMenu != null)
                 {
-                    m.Items[0].Enabled = lb.FindString("Section Diameter") == -1;
-                    m.Items[1].Enabled = lb.FindString("Pipe Material") == -1;
-                    m.Items[2].Enabled = lb.FindString("Maximum Negative Pressure") == -1;
-                    m.Show((Control) sender, new Point(0, 24));
+                    addDownMenu.Items[0].Enabled = listBox.FindString("Section Diameter") == -1;
+                    addDownMenu.Items[1].Enabled = listBox.FindString("Pipe Material") == -1;
+                    addDownMenu.Items[2].Enabled = listBox.FindString("Maximum Negative Pressure") == -1;
+                    addDownMenu.Show((Control) sender, new Point(0, 24));
                 }
             }
 
