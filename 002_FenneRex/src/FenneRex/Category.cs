@@ -93,14 +93,10 @@ namespace FenneRex
 
             protected override Type[] CreateNewItemTypes()
             {
-                var list = new List<Type>(new Type[] {
-                                    
+                return new Type[] {
                     typeof(Accessory),
                     typeof(Valve),
-                    
-                });
-
-                return list.ToArray();
+                };
             }
         }
 
